@@ -1,0 +1,5 @@
+namespace VM {
+  public enum ETooltipOrientation {
+    CenterXDownY
+  }
+}

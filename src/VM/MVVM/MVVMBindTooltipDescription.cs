@@ -1,0 +1,6 @@
+using UnityEngine;
+
+namespace VM.MVVM {
+  public class MVVMBindTooltipDescription : MonoBehaviour {
+  }
+}

@@ -1,0 +1,307 @@
+// Stand-in for the Unity engine (UnityEngine, .UI, .Events, .EventSystems, .Serialization): a plain object model
+// with the members TextLinks calls, calling OnEnable/OnDisable as Unity does. Nothing is rendered.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using UnityEngine.Events;
+using UnityEngine.EventSystems;
+
+namespace UnityEngine {
+  public class Object {
+    private static readonly MethodInfo CloneMethod =
+      typeof(object).GetMethod("MemberwiseClone", BindingFlags.Instance | BindingFlags.NonPublic);
+
+    public string name;
+    private bool Destroyed;
+
+    public static implicit operator bool(Object obj)
+      => obj is { Destroyed: false };
+
+    public static void Destroy(GameObject gameObject) {
+      gameObject.SetActive(false);
+      gameObject.transform.SetParent(null);
+      foreach (var destroyed in gameObject.Hierarchy()) {
+        destroyed.Destroyed = true;
+        destroyed.Components.ForEach(component => component.Destroyed = true);
+      }
+    }
+
+    public static T Instantiate<T>(T original, Transform parent) where T : Object {
+      var root = original as GameObject ?? (original as Component).gameObject;
+      var copies = new Dictionary<object, object>();
+      foreach (var gameObject in root.Hierarchy()) {
+        copies[gameObject] = CloneMethod.Invoke(gameObject, null);
+        gameObject.Components.ForEach(component => copies[component] = CloneMethod.Invoke(component, null));
+      }
+
+      foreach (var copy in copies.Values.ToList())
+        PointAtCopies(copy, copies);
+      var clone = (GameObject)copies[root];
+      clone.transform.SetParent(parent);
+      if (clone.activeInHierarchy) clone.Broadcast("OnEnable");
+      return (T)copies[original];
+    }
+
+    private static void PointAtCopies(object copy, Dictionary<object, object> copies) {
+      for (var type = copy.GetType(); type != null; type = type.BaseType)
+        foreach (var field in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic |
+                                             BindingFlags.DeclaredOnly))
+          field.SetValue(copy, Copied(field.GetValue(copy), copies));
+    }
+
+    private static object Copied(object value, Dictionary<object, object> copies) {
+      if (value == null || value is Delegate) return null;
+      if (copies.TryGetValue(value, out var copy)) return copy;
+      var type = value.GetType();
+      if (value is IList list && type.IsGenericType) {
+        var listCopy = (IList)Activator.CreateInstance(type);
+        foreach (var item in list) listCopy.Add(Copied(item, copies));
+        return listCopy;
+      }
+
+      if (value is Object || value is string || !type.IsClass || !type.IsDefined(typeof(SerializableAttribute), false))
+        return value;
+      copies[value] = copy = CloneMethod.Invoke(value, null);
+      PointAtCopies(copy, copies);
+      return copy;
+    }
+  }
+
+  public class GameObject : Object {
+    internal List<Component> Components = new();
+
+    public GameObject(string name) {
+      this.name = name;
+      AddComponent<RectTransform>();
+    }
+
+    public bool activeSelf { get; private set; } = true;
+
+    public bool activeInHierarchy
+      => activeSelf && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
+
+    public GameObject gameObject
+      => this;
+
+    public Transform transform
+      => (Transform)Components[0];
+
+    public T AddComponent<T>() where T : Component, new() {
+      var component = new T { gameObject = this };
+      Components.Add(component);
+      if (activeInHierarchy) component.Call("OnEnable");
+      return component;
+    }
+
+    public T GetComponent<T>()
+      => Components.OfType<T>().FirstOrDefault();
+
+    public T[] GetComponentsInChildren<T>()
+      => Hierarchy().SelectMany(gameObject => gameObject.Components).OfType<T>().ToArray();
+
+    public void SetActive(bool value) {
+      var wasActive = activeInHierarchy;
+      activeSelf = value;
+      if (wasActive != activeInHierarchy) Broadcast(value ? "OnEnable" : "OnDisable");
+    }
+
+    public void SendMessage(string message)
+      => Components.ForEach(component => component.Call(message));
+
+    internal IEnumerable<GameObject> Hierarchy()
+      => transform.Children.SelectMany(child => child.gameObject.Hierarchy()).Prepend(this);
+
+    internal void Broadcast(string message) {
+      Components.OfType<Behaviour>().Where(behaviour => behaviour.enabled).ToList().ForEach(behaviour => behaviour.Call(message));
+      transform.Children.Where(child => child.gameObject.activeSelf).ToList().ForEach(child => child.gameObject.Broadcast(message));
+    }
+  }
+
+  public class Component : Object {
+    public GameObject gameObject { get; internal set; }
+
+    public Transform transform
+      => gameObject.transform;
+
+    public T GetComponent<T>()
+      => gameObject.GetComponent<T>();
+
+    internal void Call(string method)
+      => GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)?.Invoke(this, null);
+  }
+
+  public class Behaviour : Component {
+    public bool enabled {
+      get;
+      set {
+        var wasActive = isActiveAndEnabled;
+        field = value;
+        if (wasActive != isActiveAndEnabled) Call(value ? "OnEnable" : "OnDisable");
+      }
+    } = true;
+
+    public bool isActiveAndEnabled
+      => enabled && gameObject.activeInHierarchy;
+  }
+
+  public class MonoBehaviour : Behaviour {
+  }
+
+  public class ScriptableObject : Object {
+    public static T CreateInstance<T>() where T : ScriptableObject, new()
+      => new();
+  }
+
+  public class Transform : Component {
+    internal List<Transform> Children = new();
+
+    public Transform parent { get; private set; }
+
+    public void SetParent(Transform newParent) {
+      parent?.Children.Remove(this);
+      parent = newParent;
+      newParent?.Children.Add(this);
+    }
+
+    public int GetSiblingIndex()
+      => parent.Children.IndexOf(this);
+
+    public void SetSiblingIndex(int index) {
+      parent.Children.Remove(this);
+      parent.Children.Insert(index, this);
+    }
+  }
+
+  public class RectTransform : Transform {
+    public Vector2 pivot = new(0.5f, 0.5f), sizeDelta, anchoredPosition;
+  }
+
+  public struct Vector2 {
+    public float x, y;
+
+    public Vector2(float x, float y) {
+      this.x = x;
+      this.y = y;
+    }
+
+    public override string ToString()
+      => $"({x}, {y})";
+  }
+
+  public struct Vector3 {
+    public float x, y;
+
+    public Vector3(float x, float y) {
+      this.x = x;
+      this.y = y;
+    }
+  }
+
+  public struct Color {
+    public float r, g, b, a;
+
+    public Color(float r, float g, float b, float a = 1) {
+      this.r = r;
+      this.g = g;
+      this.b = b;
+      this.a = a;
+    }
+  }
+
+  public static class Mathf {
+    public static float Abs(float value)
+      => Math.Abs(value);
+  }
+
+  public class RectOffset {
+    public int left, right, top, bottom;
+
+    public RectOffset(int left, int right, int top, int bottom) {
+      this.left = left;
+      this.right = right;
+      this.top = top;
+      this.bottom = bottom;
+    }
+
+    public int horizontal
+      => left + right;
+
+    public int vertical
+      => top + bottom;
+  }
+
+  public class SerializeFieldAttribute : Attribute {
+  }
+
+  public class TooltipAttribute : Attribute {
+    public TooltipAttribute(string tooltip) {
+    }
+  }
+
+  public class RequireComponentAttribute : Attribute {
+    public RequireComponentAttribute(Type type) {
+    }
+  }
+
+  public class CreateAssetMenuAttribute : Attribute {
+    public string fileName, menuName;
+  }
+}
+
+namespace UnityEngine.Serialization {
+  // Imported by TextMeshProLinkDefinition.cs, which calls nothing from it.
+  internal static class Imported {
+  }
+}
+
+namespace UnityEngine.Events {
+  public delegate void UnityAction();
+
+  [Serializable]
+  public class UnityEvent {
+    private UnityAction Listeners;
+
+    public void AddListener(UnityAction call)
+      => Listeners += call;
+
+    public void Invoke()
+      => Listeners?.Invoke();
+  }
+}
+
+namespace UnityEngine.EventSystems {
+  public class PointerEventData {
+  }
+
+  public interface IPointerEnterHandler {
+    void OnPointerEnter(PointerEventData eventData);
+  }
+
+  public interface IPointerExitHandler {
+    void OnPointerExit(PointerEventData eventData);
+  }
+}
+
+namespace UnityEngine.UI {
+  public class Graphic : MonoBehaviour {
+    public Color color;
+  }
+
+  public class Image : Graphic {
+  }
+
+  public struct ColorBlock {
+    public Color normalColor, disabledColor;
+  }
+
+  public class Button : MonoBehaviour {
+    public bool interactable = true;
+    public UnityEvent onClick = new();
+
+    public void OnPointerClick(PointerEventData eventData) {
+      if (isActiveAndEnabled && interactable) onClick.Invoke();
+    }
+  }
+}
