@@ -1,0 +1,26 @@
+using System;
+using TextLinks;
+using TextLinks.Example;
+using UnityEngine;
+using VM;
+using VM.UI;
+
+var scene = new Scene(args[0], args.Length > 1 ? float.Parse(args[1]) : 400);
+scene.Shop.EventRaised += () => Console.WriteLine("  raised shop");
+scene.Item.EventRaised += param => Console.WriteLine($"  raised item with {param}");
+scene.Label.SendMessage("Update");
+foreach (var linkButton in scene.Label.GetComponentsInChildren<TextMeshProLinkButton>()) {
+  var rect = linkButton.GetComponent<RectTransform>();
+  var eventArea = linkButton.ButtonWithEventAreaImage.activeSelf ? "shown" : "hidden";
+  Console.WriteLine($"{linkButton.gameObject.name} at {rect.anchoredPosition}, size {rect.sizeDelta}, event area {eventArea}");
+  var tooltip = linkButton.GetComponent<VMFixedTooltip>();
+  if (tooltip.enabled && tooltip.HaveContent) {
+    tooltip.OnPointerEnter(null);
+    var content = tooltip.Content<VMDescriptiveTooltipContent>();
+    Console.WriteLine($"  tooltip {(tooltip.Tooltip.activeSelf ? "shown" : "hidden")}: {content.Title.text} | " +
+                      $"{content.Header.text} | {content.Description.text} | {content.AdditionalInfo.text}");
+    tooltip.OnPointerExit(null);
+  }
+
+  linkButton.Button.OnPointerClick(null);
+}
