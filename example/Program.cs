@@ -11,15 +11,12 @@ scene.Item.EventRaised += param => Console.WriteLine($"  raised item with {param
 scene.Label.SendMessage("Update");
 foreach (var linkButton in scene.Label.GetComponentsInChildren<TextMeshProLinkButton>()) {
   var rect = linkButton.GetComponent<RectTransform>();
-  var eventArea = linkButton.ButtonWithEventAreaImage.activeSelf ? "shown" : "hidden";
-  Console.WriteLine($"{linkButton.gameObject.name} at {rect.anchoredPosition}, size {rect.sizeDelta}, event area {eventArea}");
+  Console.WriteLine($"{linkButton.gameObject.name} at {rect.anchoredPosition}, size {rect.sizeDelta}, event area shown: {linkButton.ButtonWithEventAreaImage.activeSelf}");
   var tooltip = linkButton.GetComponent<VMFixedTooltip>();
-  if (tooltip.enabled && tooltip.HaveContent) {
+  if (tooltip.HaveContent) {
     tooltip.OnPointerEnter(null);
     var content = tooltip.Content<VMDescriptiveTooltipContent>();
-    Console.WriteLine($"  tooltip {(tooltip.Tooltip.activeSelf ? "shown" : "hidden")}: {content.Title.text} | " +
-                      $"{content.Header.text} | {content.Description.text} | {content.AdditionalInfo.text}");
-    tooltip.OnPointerExit(null);
+    Console.WriteLine($"  tooltip: {content.Title.text} | {content.Header.text} | {content.Description.text} | {content.AdditionalInfo.text}");
   }
 
   linkButton.Button.OnPointerClick(null);

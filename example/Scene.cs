@@ -9,24 +9,23 @@ using VM.UI;
 using Zenject;
 
 namespace TextLinks.Example {
-  // Plays Unity's part: the assets the inspector would fill, a canvas holding the label, and the scene context's injection.
+  // Plays Unity's part: the inspector's assets, the label on a canvas, the scene context's injection.
   public class Scene {
     public readonly VMEventVoid Shop = ScriptableObject.CreateInstance<VMEventVoid>();
     public readonly VMEventOneParameter<string> Item = ScriptableObject.CreateInstance<VMEventOneParameter<string>>();
     public readonly TextMeshProTextLinkManager Manager = ScriptableObject.CreateInstance<TextMeshProTextLinkManager>();
     public readonly GameObject Label = new("Label");
-    public readonly TextMeshProTextLink Link;
 
     public Scene(string text, float width = 400, bool multiGraphicButton = true) {
+      var content = new GameObject("TooltipContent").AddComponent<VMDescriptiveTooltipContent>();
+      TextMeshProUGUI Text(string name) => Child<TextMeshProUGUI>(content.gameObject, name);
+      (content.Title, content.Header, content.Description, content.AdditionalInfo) =
+        (Text("Title"), Text("Header"), Text("Description"), Text("AdditionalInfo"));
       var gold = ScriptableObject.CreateInstance<MVVMTooltipDescription>();
-      gold.Title = "Gold";
-      gold.Header = "Currency";
-      gold.Description = "Coins of the realm.";
-      gold.AdditionalInfo = "Earned in quests.";
-      Set(Manager, "ButtonPrefab", LinkButtonPrefab("LinkButton", multiGraphicButton,
-        LinkButtonPrefab("LinkArea", multiGraphicButton, null)));
+      (gold.Title, gold.Header, gold.Description, gold.AdditionalInfo) = ("Gold", "Currency", "Coins.", "Earned in quests.");
+      Set(Manager, "ButtonPrefab", LinkButtonPrefab(multiGraphicButton, LinkButtonPrefab(multiGraphicButton, null)));
       Set(Manager, "LinkDefinitionsById", new Dictionary<string, TextMeshProLinkDefinition> {
-        ["gold"] = new() { Description = gold, TooltipContent = TooltipContentPrefab() },
+        ["gold"] = new() { Description = gold, TooltipContent = content },
         ["shop"] = new() { EventToRaiseOnTextLinkClick = Shop },
         ["item"] = new() { ParamEventToRaiseOnTextLinkClick = Item }
       });
@@ -37,18 +36,16 @@ namespace TextLinks.Example {
       Label.GetComponent<RectTransform>().sizeDelta = new Vector2(width, 100);
       Label.AddComponent<TextMeshProUGUI>().text = text;
       Label.AddComponent<MVVMBindTextMeshPro>();
-      Link = Label.AddComponent<TextMeshProTextLink>();
       var installer = canvas.AddComponent<TextLinksInstaller>();
       Set(installer, "LinkManager", Manager);
       var container = new DiContainer();
       container.Inject(installer);
       installer.InstallBindings();
-      container.Inject(Link);
+      container.Inject(Label.AddComponent<TextMeshProTextLink>());
     }
 
-    private static TextMeshProLinkButton LinkButtonPrefab(string name, bool multiGraphicButton,
-      TextMeshProLinkButton tooltipAreaPrefab) {
-      var prefab = new GameObject(name);
+    private static TextMeshProLinkButton LinkButtonPrefab(bool multiGraphicButton, TextMeshProLinkButton tooltipAreaPrefab) {
+      var prefab = new GameObject(tooltipAreaPrefab ? "LinkButton" : "LinkArea");
       var linkButton = prefab.AddComponent<TextMeshProLinkButton>();
       linkButton.Button = multiGraphicButton ? prefab.AddComponent<VMMultiGraphicButton>() : prefab.AddComponent<Button>();
       Set(linkButton, "Tooltip", prefab.AddComponent<VMFixedTooltip>());
@@ -63,16 +60,6 @@ namespace TextLinks.Example {
           new() { Colors = new ColorBlock { normalColor = new Color(1, 0.8f, 0, 0.4f) }, GraphicList = new() { eventAreaImage } }
         };
       return linkButton;
-    }
-
-    private static VMDescriptiveTooltipContent TooltipContentPrefab() {
-      var prefab = new GameObject("TooltipContent");
-      var content = prefab.AddComponent<VMDescriptiveTooltipContent>();
-      content.Title = Child<TextMeshProUGUI>(prefab, "Title");
-      content.Header = Child<TextMeshProUGUI>(prefab, "Header");
-      content.Description = Child<TextMeshProUGUI>(prefab, "Description");
-      content.AdditionalInfo = Child<TextMeshProUGUI>(prefab, "AdditionalInfo");
-      return content;
     }
 
     private static T Child<T>(GameObject parent, string name) where T : Component, new() {

@@ -1,4 +1,4 @@
-// Stand-in for I2 Localization (I2.Loc): setting the current language raises the localize event.
+// Stand-in for I2 Localization: setting the current language raises the localize event.
 using System;
 
 namespace I2.Loc {

@@ -1,12 +1,10 @@
-// Stand-in for Odin Inspector (Sirenix.OdinInspector, Sirenix.Utilities): the serialized ScriptableObject base and
-// the collection helpers TextLinks calls.
+// Stand-in for Odin Inspector: the serialized ScriptableObject base and the collection helpers TextLinks calls.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
 
 namespace Sirenix.OdinInspector {
-  public class SerializedScriptableObject : ScriptableObject {
-  }
+  public class SerializedScriptableObject : ScriptableObject;
 }
 
 namespace Sirenix.Utilities {
@@ -16,6 +14,6 @@ namespace Sirenix.Utilities {
     }
 
     public static bool IsNullOrEmpty<T>(this IList<T> list)
-      => list == null || list.Count == 0;
+      => list is not { Count: > 0 };
   }
 }

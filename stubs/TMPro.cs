@@ -1,16 +1,13 @@
-// Stand-in for TextMesh Pro (TMPro), a text renderer: ForceMeshUpdate reads the <link> tags and lays the other glyphs
-// out at a fixed width (fontSize / 2) and line height (fontSize) from the rect's top-left corner, wrapping words.
+// Stand-in for TextMesh Pro: reads <link> tags and lays glyphs out fontSize / 2 wide, fontSize high, wrapping words.
 using System;
 using System.Collections.Generic;
-using System.Text;
 using System.Text.RegularExpressions;
 using UnityEngine;
 using UnityEngine.UI;
 
 namespace TMPro {
-  public class TMP_LinkInfo {
-    public string Id, Text;
-    public int linkTextfirstCharacterIndex;
+  public record TMP_LinkInfo(string Id, int linkTextfirstCharacterIndex) {
+    public string Text;
 
     public string GetLinkID()
       => Id;
@@ -19,16 +16,9 @@ namespace TMPro {
       => Text;
   }
 
-  public struct TMP_CharacterInfo {
-    public int lineNumber;
-    public Vector3 bottomLeft, topRight;
-  }
+  public record struct TMP_CharacterInfo(int lineNumber, Vector3 bottomLeft, Vector3 topRight);
 
-  public class TMP_TextInfo {
-    public TMP_LinkInfo[] linkInfo;
-    public int linkCount;
-    public TMP_CharacterInfo[] characterInfo;
-  }
+  public record TMP_TextInfo(TMP_LinkInfo[] linkInfo, int linkCount, TMP_CharacterInfo[] characterInfo);
 
   public class TextMeshProUGUI : Graphic {
     public string text;
@@ -36,17 +26,16 @@ namespace TMPro {
     public TMP_TextInfo textInfo;
 
     public void ForceMeshUpdate() {
-      var glyphs = new StringBuilder();
+      var glyphs = "";
       var links = new List<TMP_LinkInfo>();
       foreach (var part in Regex.Split(text, "(<[^>]*>)")) {
         var link = Regex.Match(part, "^<link=\"?([^\">]*)\"?>$");
         if (link.Success)
-          links.Add(new TMP_LinkInfo { Id = link.Groups[1].Value, linkTextfirstCharacterIndex = glyphs.Length });
+          links.Add(new TMP_LinkInfo(link.Groups[1].Value, glyphs.Length));
         else if (part == "</link>")
-          links[^1].Text = glyphs.ToString(links[^1].linkTextfirstCharacterIndex,
-            glyphs.Length - links[^1].linkTextfirstCharacterIndex);
+          links[^1].Text = glyphs[links[^1].linkTextfirstCharacterIndex..];
         else if (!part.StartsWith('<'))
-          glyphs.Append(part);
+          glyphs += part;
       }
 
       var rect = GetComponent<RectTransform>();
@@ -57,21 +46,17 @@ namespace TMPro {
       int line = 0, column = 0;
       renderedWidth = 0;
       for (var i = 0; i < glyphs.Length; i++) {
-        var wordLength = glyphs.ToString(i, glyphs.Length - i).Split(' ')[0].Length;
-        if (column > 0 && glyphs[i - 1] == ' ' && (column + wordLength) * glyphWidth > rect.sizeDelta.x) {
+        if (column > 0 && glyphs[i - 1] == ' ' && (column + glyphs[i..].Split(' ')[0].Length) * glyphWidth > rect.sizeDelta.x) {
           line++;
           column = 0;
         }
 
-        characters[i] = new TMP_CharacterInfo {
-          lineNumber = line,
-          bottomLeft = new Vector3(left + column * glyphWidth, top - (line + 1) * fontSize),
-          topRight = new Vector3(left + ++column * glyphWidth, top - line * fontSize)
-        };
+        characters[i] = new TMP_CharacterInfo(line, new Vector3(left + column * glyphWidth, top - (line + 1) * fontSize),
+          new Vector3(left + ++column * glyphWidth, top - line * fontSize));
         renderedWidth = Math.Max(renderedWidth, column * glyphWidth);
       }
 
-      textInfo = new TMP_TextInfo { linkInfo = links.ToArray(), linkCount = links.Count, characterInfo = characters };
+      textInfo = new TMP_TextInfo(links.ToArray(), links.Count, characters);
     }
   }
 }

@@ -1,5 +1,4 @@
-// Stand-in for the Unity engine (UnityEngine, .UI, .Events, .EventSystems, .Serialization): a plain object model
-// with the members TextLinks calls, calling OnEnable/OnDisable as Unity does. Nothing is rendered.
+// Stand-in for the Unity engine: the object model TextLinks calls, with OnEnable/OnDisable as Unity calls them.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -22,20 +21,12 @@ namespace UnityEngine {
     public static void Destroy(GameObject gameObject) {
       gameObject.SetActive(false);
       gameObject.transform.SetParent(null);
-      foreach (var destroyed in gameObject.Hierarchy()) {
-        destroyed.Destroyed = true;
-        destroyed.Components.ForEach(component => component.Destroyed = true);
-      }
+      foreach (var destroyed in gameObject.Hierarchy()) destroyed.Destroyed = true;
     }
 
     public static T Instantiate<T>(T original, Transform parent) where T : Object {
       var root = original as GameObject ?? (original as Component).gameObject;
-      var copies = new Dictionary<object, object>();
-      foreach (var gameObject in root.Hierarchy()) {
-        copies[gameObject] = CloneMethod.Invoke(gameObject, null);
-        gameObject.Components.ForEach(component => copies[component] = CloneMethod.Invoke(component, null));
-      }
-
+      var copies = root.Hierarchy().ToDictionary(obj => (object)obj, obj => CloneMethod.Invoke(obj, null));
       foreach (var copy in copies.Values.ToList())
         PointAtCopies(copy, copies);
       var clone = (GameObject)copies[root];
@@ -52,7 +43,7 @@ namespace UnityEngine {
     }
 
     private static object Copied(object value, Dictionary<object, object> copies) {
-      if (value == null || value is Delegate) return null;
+      if (value == null) return null;
       if (copies.TryGetValue(value, out var copy)) return copy;
       var type = value.GetType();
       if (value is IList list && type.IsGenericType) {
@@ -61,7 +52,7 @@ namespace UnityEngine {
         return listCopy;
       }
 
-      if (value is Object || value is string || !type.IsClass || !type.IsDefined(typeof(SerializableAttribute), false))
+      if (value is Object or string || !type.IsClass || !type.IsDefined(typeof(SerializableAttribute), false))
         return value;
       copies[value] = copy = CloneMethod.Invoke(value, null);
       PointAtCopies(copy, copies);
@@ -80,7 +71,7 @@ namespace UnityEngine {
     public bool activeSelf { get; private set; } = true;
 
     public bool activeInHierarchy
-      => activeSelf && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
+      => activeSelf && transform.parent?.gameObject.activeInHierarchy != false;
 
     public GameObject gameObject
       => this;
@@ -99,7 +90,7 @@ namespace UnityEngine {
       => Components.OfType<T>().FirstOrDefault();
 
     public T[] GetComponentsInChildren<T>()
-      => Hierarchy().SelectMany(gameObject => gameObject.Components).OfType<T>().ToArray();
+      => Hierarchy().OfType<T>().ToArray();
 
     public void SetActive(bool value) {
       var wasActive = activeInHierarchy;
@@ -110,8 +101,8 @@ namespace UnityEngine {
     public void SendMessage(string message)
       => Components.ForEach(component => component.Call(message));
 
-    internal IEnumerable<GameObject> Hierarchy()
-      => transform.Children.SelectMany(child => child.gameObject.Hierarchy()).Prepend(this);
+    internal IEnumerable<Object> Hierarchy()
+      => Components.Prepend<Object>(this).Concat(transform.Children.SelectMany(child => child.gameObject.Hierarchy()));
 
     internal void Broadcast(string message) {
       Components.OfType<Behaviour>().Where(behaviour => behaviour.enabled).ToList().ForEach(behaviour => behaviour.Call(message));
@@ -146,8 +137,7 @@ namespace UnityEngine {
       => enabled && gameObject.activeInHierarchy;
   }
 
-  public class MonoBehaviour : Behaviour {
-  }
+  public class MonoBehaviour : Behaviour;
 
   public class ScriptableObject : Object {
     public static T CreateInstance<T>() where T : ScriptableObject, new()
@@ -178,53 +168,21 @@ namespace UnityEngine {
     public Vector2 pivot = new(0.5f, 0.5f), sizeDelta, anchoredPosition;
   }
 
-  public struct Vector2 {
-    public float x, y;
-
-    public Vector2(float x, float y) {
-      this.x = x;
-      this.y = y;
-    }
-
+  public record struct Vector2(float x, float y) {
     public override string ToString()
       => $"({x}, {y})";
   }
 
-  public struct Vector3 {
-    public float x, y;
+  public record struct Vector3(float x, float y);
 
-    public Vector3(float x, float y) {
-      this.x = x;
-      this.y = y;
-    }
-  }
-
-  public struct Color {
-    public float r, g, b, a;
-
-    public Color(float r, float g, float b, float a = 1) {
-      this.r = r;
-      this.g = g;
-      this.b = b;
-      this.a = a;
-    }
-  }
+  public record struct Color(float r, float g, float b, float a);
 
   public static class Mathf {
     public static float Abs(float value)
       => Math.Abs(value);
   }
 
-  public class RectOffset {
-    public int left, right, top, bottom;
-
-    public RectOffset(int left, int right, int top, int bottom) {
-      this.left = left;
-      this.right = right;
-      this.top = top;
-      this.bottom = bottom;
-    }
-
+  public record RectOffset(int left, int right, int top, int bottom) {
     public int horizontal
       => left + right;
 
@@ -232,18 +190,11 @@ namespace UnityEngine {
       => top + bottom;
   }
 
-  public class SerializeFieldAttribute : Attribute {
-  }
+  public class SerializeFieldAttribute : Attribute;
 
-  public class TooltipAttribute : Attribute {
-    public TooltipAttribute(string tooltip) {
-    }
-  }
+  public class TooltipAttribute(string tooltip) : Attribute;
 
-  public class RequireComponentAttribute : Attribute {
-    public RequireComponentAttribute(Type type) {
-    }
-  }
+  public class RequireComponentAttribute(Type type) : Attribute;
 
   public class CreateAssetMenuAttribute : Attribute {
     public string fileName, menuName;
@@ -251,19 +202,15 @@ namespace UnityEngine {
 }
 
 namespace UnityEngine.Serialization {
-  // Imported by TextMeshProLinkDefinition.cs, which calls nothing from it.
-  internal static class Imported {
-  }
+  internal class Imported; // by TextMeshProLinkDefinition.cs, which calls nothing from it
 }
 
 namespace UnityEngine.Events {
-  public delegate void UnityAction();
-
   [Serializable]
   public class UnityEvent {
-    private UnityAction Listeners;
+    private Action Listeners;
 
-    public void AddListener(UnityAction call)
+    public void AddListener(Action call)
       => Listeners += call;
 
     public void Invoke()
@@ -272,8 +219,7 @@ namespace UnityEngine.Events {
 }
 
 namespace UnityEngine.EventSystems {
-  public class PointerEventData {
-  }
+  public class PointerEventData;
 
   public interface IPointerEnterHandler {
     void OnPointerEnter(PointerEventData eventData);
@@ -289,8 +235,7 @@ namespace UnityEngine.UI {
     public Color color;
   }
 
-  public class Image : Graphic {
-  }
+  public class Image : Graphic;
 
   public struct ColorBlock {
     public Color normalColor, disabledColor;

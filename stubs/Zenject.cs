@@ -1,12 +1,11 @@
-// Stand-in for Zenject, the dependency injection container: [Inject] fields are filled from the bound instances.
+// Stand-in for Zenject: the container fills [Inject] fields from the bound instances.
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
 
 namespace Zenject {
-  public class InjectAttribute : System.Attribute {
-  }
+  public class InjectAttribute : System.Attribute;
 
   public class DiContainer {
     private readonly List<object> Instances = new();

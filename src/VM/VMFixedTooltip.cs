@@ -2,12 +2,15 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 
 namespace VM {
+  public enum ETooltipOrientation {
+    CenterXDownY
+  }
+
   public class VMFixedTooltip : MonoBehaviour, IPointerEnterHandler, IPointerExitHandler {
     public ETooltipOrientation Orientation;
     public bool TooltipIsNestable;
 
-    private VMFixedTooltipContent ContentPrefab;
-    private VMFixedTooltipContent _Content;
+    private VMFixedTooltipContent ContentPrefab, _Content;
 
     public GameObject Tooltip { get; private set; }
 

@@ -1,5 +1,0 @@
-namespace VM {
-  public enum ETooltipOrientation {
-    CenterXDownY
-  }
-}
