@@ -238,15 +238,14 @@ namespace UnityEngine.UI {
   public class Image : Graphic;
 
   public struct ColorBlock {
-    public Color normalColor, disabledColor;
+    public Color normalColor;
   }
 
   public class Button : MonoBehaviour {
-    public bool interactable = true;
     public UnityEvent onClick = new();
 
     public void OnPointerClick(PointerEventData eventData) {
-      if (isActiveAndEnabled && interactable) onClick.Invoke();
+      if (isActiveAndEnabled) onClick.Invoke();
     }
   }
 }

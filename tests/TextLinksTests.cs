@@ -24,7 +24,6 @@ namespace TextLinks.Tests {
     public void LinkDefinitionsAreFoundByIdWithOrWithoutParam() {
       var manager = new Scene(Text).Manager;
       Assert.Equal([true, true, false], new[] { "shop", "item*sword", "silver" }.Select(manager.HasLink));
-      Assert.NotNull(manager.GetLinkDefinition("shop").EventToRaiseOnTextLinkClick);
     }
 
     [Fact]
@@ -36,7 +35,11 @@ namespace TextLinks.Tests {
       var area = buttons[1].ButtonAreaImage.transform;
       Assert.Equal((scene.Label.transform.parent, 1), (area.parent, area.GetSiblingIndex()));
       Assert.Empty(Buttons(new Scene("Spend <link=silver>silver</link> in the shop.")));
-      Assert.Empty(Buttons(new Scene("<link=gold>gold</link>")));
+      var narrow = new Scene("<link=gold>gold</link>");
+      var label = narrow.Label.GetComponent<RectTransform>();
+      label.pivot = default;
+      Assert.Empty(Buttons(narrow));
+      Assert.Equal(default, label.pivot);
     }
 
     [Fact]

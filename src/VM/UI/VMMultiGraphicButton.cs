@@ -8,8 +8,7 @@ namespace VM.UI {
 
     public void ForceRefreshState() {
       foreach (var target in AdditionalTargetGraphics)
-        target.GraphicList.ForEach(graphic =>
-          graphic.color = interactable ? target.Colors.normalColor : target.Colors.disabledColor);
+        target.GraphicList.ForEach(graphic => graphic.color = target.Colors.normalColor);
     }
 
     [Serializable]

@@ -97,7 +97,10 @@ namespace TextLinks {
 
       TextMesh.ForceMeshUpdate();
 
-      if (TextMesh.renderedWidth < 100) return;
+      if (TextMesh.renderedWidth < 100) {
+        RectTransform.pivot = originalPivot;
+        return;
+      }
 
       var linkCountHandled = 0;
       foreach (var linkInfo in TextMesh.textInfo.linkInfo) {
