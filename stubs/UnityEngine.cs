@@ -202,7 +202,7 @@ namespace UnityEngine {
 }
 
 namespace UnityEngine.Serialization {
-  internal class Imported; // by TextMeshProLinkDefinition.cs, which calls nothing from it
+  internal class Imported; // TextMeshProLinkDefinition.cs imports it
 }
 
 namespace UnityEngine.Events {

@@ -1,6 +1,5 @@
 using UnityEngine;
 
 namespace VM {
-  public class VMFixedTooltipContent : MonoBehaviour {
-  }
+  public class VMFixedTooltipContent : MonoBehaviour;
 }

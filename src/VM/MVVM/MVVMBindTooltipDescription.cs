@@ -1,6 +1,5 @@
 using UnityEngine;
 
 namespace VM.MVVM {
-  public class MVVMBindTooltipDescription : MonoBehaviour {
-  }
+  public class MVVMBindTooltipDescription : MonoBehaviour;
 }
