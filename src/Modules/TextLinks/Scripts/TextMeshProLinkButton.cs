@@ -26,11 +26,11 @@ namespace TextLinks {
     [SerializeField] private ColorBlock ColorsForAdditionalTooltipAreas;
 
     public List<TextMeshProLinkButton> AdditionalTooltipAreas = new();
-    private TextMeshProLinkDefinition Definiion;
+    private TextMeshProLinkDefinition Definition;
     private bool TooltipInitialized = false;
 
     public void Set(TextMeshProLinkDefinition definition, string param = "") {
-      Definiion = definition;
+      Definition = definition;
       if (!definition.Description) {
         Tooltip.enabled = false;
         TooltipInitialized = false;
@@ -89,8 +89,8 @@ namespace TextLinks {
           tooltipArea.ButtonAreaImage.GetComponent<Image>());
         btn.AdditionalTargetGraphics[1].GraphicList.Add(
           tooltipArea.ButtonWithEventAreaImage.GetComponent<Image>());
-        tooltipArea.ButtonWithEventAreaImage.SetActive(Definiion.EventToRaiseOnTextLinkClick ||
-                                                       Definiion.ParamEventToRaiseOnTextLinkClick);
+        tooltipArea.ButtonWithEventAreaImage.SetActive(Definition.EventToRaiseOnTextLinkClick ||
+                                                       Definition.ParamEventToRaiseOnTextLinkClick);
         btn.ForceRefreshState();
       }
     }

@@ -168,17 +168,17 @@ namespace TextLinks {
           }
 
           prevLineNumber = TextMesh.textInfo.characterInfo[i].lineNumber;
-          Vector3 bottonLeft = TextMesh.textInfo.characterInfo[i].bottomLeft;
+          Vector3 bottomLeft = TextMesh.textInfo.characterInfo[i].bottomLeft;
           Vector3 topRight = TextMesh.textInfo.characterInfo[i].topRight;
 
           if (!pointsSet) {
-            bLeftPoint = bottonLeft;
+            bLeftPoint = bottomLeft;
             tRightPoint = topRight;
-            minLineBottom = bottonLeft.y;
+            minLineBottom = bottomLeft.y;
             maxLineTop = topRight.y;
             pointsSet = true;
           } else {
-            if (minLineBottom > bottonLeft.y) minLineBottom = bottonLeft.y;
+            if (minLineBottom > bottomLeft.y) minLineBottom = bottomLeft.y;
             if (maxLineTop < topRight.y) maxLineTop = topRight.y;
             bLeftPoint = new Vector3(bLeftPoint.x, minLineBottom);
             tRightPoint = new Vector3(topRight.x, maxLineTop);
