@@ -153,7 +153,7 @@ namespace TextLinks {
       int prevLineNumber = 0;
       Vector3 bLeftPoint = new Vector3();
       Vector3 tRightPoint = new Vector3();
-      int iT = 0;
+      int wordIndex = 0;
       foreach (var linkText in linkTexts) {
         //Loop over each link character (aka for each letter)
         var startIndex = linkInfo.linkTextfirstCharacterIndex + additionalHeaderLength;
@@ -185,10 +185,10 @@ namespace TextLinks {
           }
         }
 
-        if (iT == linkTexts.Length - 1) {
+        if (wordIndex == linkTexts.Length - 1) {
           CreateArea(linkInfo, bLeftPoint, tRightPoint, additionalTooltipArea);
         } else {
-          iT++;
+          wordIndex++;
           additionalHeaderLength += linkText.Length + 1;
         }
       }
